@@ -138,7 +138,7 @@ public class LoghzHandler : MonoBehaviour {
 	public void StartHint()
 	{
 		// Hints are offered only during the word-guessing phase.
-		if (GameManager.Phase != Games.IDENTIFY_THE_WORD)
+		if (GameManager.Phase != GameManager.GPhase.InGame)
 			return;
 		// Each pop-up is built once and reused; later calls only reshow it.
 		if (HintPopUp == null)

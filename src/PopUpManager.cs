@@ -2,6 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
+/// Indices into PopUp.TextsToHide of the help pop-up.
+/// </summary>
+public enum Text_Id {Title, Text}
+
+/// <summary>
 /// Shows at most one first-visit help pop-up per scene load, chosen by the first unset FirstTime
 /// flag from index 1 up, and shows the puzzle title banner once that pop-up is gone.
 /// </summary>
