@@ -190,6 +190,8 @@ public static class Scenes
             shop.BuyPowerUpsBtns[i].onClick.AddListener<string>(sm.PlayAudioClipOnShop, "Button_Clicked");
             shop.BuyPowerUpsBtns[i].onClick.AddListener<int>(shop.BuyItem, i);
             shop.TextPowerUps[i] = Kit.Text(PowerNames[i] + " owned", t, "0");
+            // The row's picture answers too, also while its buy button is locked.
+            Kit.Button("Shop " + PowerNames[i], t, null).onClick.AddListener<int>(shop.BuyItem, i);
         }
         Kit.Button("Video", t, "+1000 gold", shop.AddGolds);
         Kit.Button("CloseShop", t, "Close", shop.SetHiding);

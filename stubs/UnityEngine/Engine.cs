@@ -351,14 +351,16 @@ namespace UnityEngine
                 ForTree(go, Enable);
         }
 
+        // The object and those of its children that are active themselves.
         static void ForTree(GameObject go, Action<Component> action)
         {
-            if (!go.m_ActiveSelf)
-                return;
             foreach (Component c in go.m_Components.ToArray())
                 action(c);
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
-                ForTree(child.m_GameObject, action);
+            {
+                if (child.m_GameObject.m_ActiveSelf)
+                    ForTree(child.m_GameObject, action);
+            }
         }
 
         internal static void Keep(Object target)
@@ -481,7 +483,7 @@ namespace UnityEngine
                         s_Behaviours.Add((MonoBehaviour)c);
                 }
             }
-            if (s_Pending == null)
+            if (s_Pending == null && root.m_ActiveSelf)
                 ForTree(root, Enable);
             return (T)map[original];
         }
