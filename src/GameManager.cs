@@ -112,7 +112,7 @@ public class GameManager : MonoBehaviour {
 			// back into the wrong slots.
 			int tmpInt = 1;
 			for (int i = 0; i < FirstTime.Length; i ++) {
-				tmpInt = tmpInt << i;
+				tmpInt = 1 << i;
 				if ((BoolSave & tmpInt) != 0) {
 					FirstTime[i] = true;
 				}
@@ -145,7 +145,7 @@ public class GameManager : MonoBehaviour {
 			BoolSave = 0;
 			int tmpInt = 1;
 			for (int i = 0; i < FirstTime.Length; i ++) {
-				tmpInt = tmpInt << i;
+				tmpInt = 1 << i;
 				if (FirstTime[i]) {
 					BoolSave |= tmpInt;
 				}

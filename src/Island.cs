@@ -43,7 +43,7 @@ public class Island : MonoBehaviour, IPointerClickHandler {
 					else if (GameManager.ProgressLevel / 10 == Id) {
 						GameManager.Phase = GameManager.GPhase.InAnim;
 						PlayAnimDeblock = true;
-						ShareId += Id;
+						ShareId = 6 + Id;
 						PalyerIndice.transform.position = AllPos[0].transform.position;
 					}
 					if (PlayAnimDeblock) {

@@ -169,16 +169,16 @@ public class RecapMenu : MonoBehaviour
 		{
 			int LevelNbr = GameManager.CurrentLevel % 10;
 
-			// With the enclosing ranges, only digit 7 gives an Alter, and only digit 5 gives a
-			// Switcher.
-			if (LevelNbr >= 6)
+			// Alter and Switcher are given from their unlock levels on (6 and 4): digits 1 and 7
+			// give an Alter, digits 3 and 5 a Switcher.
+			if (GameManager.CurrentLevel >= 6)
 			{
 				if (LevelNbr == 1 || LevelNbr == 7)
 				{
 					NbAlter = 1;
 				}
 			}
-			if (LevelNbr >= 4)
+			if (GameManager.CurrentLevel >= 4)
 			{
 				if (LevelNbr == 3 || LevelNbr == 5)
 				{
