@@ -17,6 +17,16 @@ public class RuleTests
         return g.OpenLevel(level);
     }
 
+    // The level scene with its recap shown at once, as if the last word had just been found.
+    static Game Recap(Action setup)
+    {
+        Game g = new Game(setup);
+        Game.Find<LevelManager>().LoadLevel("Map 1");
+        g.Do("wait 3");
+        Game.Board.Recap.gameObject.SetActive(true);
+        return g;
+    }
+
     static Case[] Cases()
     {
         return UnityEngine.Object.FindObjectsOfType<Case>().OrderBy(c => c.CaseId).ToArray();
@@ -166,10 +176,7 @@ public class RuleTests
     [InlineData(11, 2, 0, 0, 1)]
     public void RecapMenu_AwardsByTheLevelsDigitFromTheUnlockLevels(int level, int bomb1, int bomb5, int switches, int alters)
     {
-        Game g = new Game(() => { Game.Veteran(level); GameManager.CurrentLevel = level; });
-        Game.Find<LevelManager>().LoadLevel("Map 1");
-        g.Do("wait 3");
-        Game.Board.Recap.gameObject.SetActive(true);
+        Game g = Recap(() => { Game.Veteran(level); GameManager.CurrentLevel = level; });
         g.Do("wait 3");
         Assert.Equal(level + 1, GameManager.ProgressLevel);
         Assert.Equal(new[] { 1 + bomb1, 1 + bomb5, 1 + switches, 1 + alters },
@@ -179,19 +186,13 @@ public class RuleTests
     [Fact]
     public void RecapMenu_ReplaysAndTheFinishedGameAwardNothing()
     {
-        Game g = new Game(() => { Game.Veteran(20); GameManager.CurrentLevel = 5; });
-        Game.Find<LevelManager>().LoadLevel("Map 1");
-        g.Do("wait 3");
-        Game.Board.Recap.gameObject.SetActive(true);
+        Game g = Recap(() => { Game.Veteran(20); GameManager.CurrentLevel = 5; });
         g.Do("wait 1");
         Assert.Equal(20, GameManager.ProgressLevel);
         Assert.Equal(6, GameManager.CurrentLevel);
         Assert.Equal(1, GameManager.NumberBomb1);
 
-        g = new Game(() => { Game.Veteran(49); GameManager.CurrentLevel = 49; GameManager.FirstTime[GameManager.GameFinished] = true; });
-        Game.Find<LevelManager>().LoadLevel("Map 1");
-        g.Do("wait 3");
-        Game.Board.Recap.gameObject.SetActive(true);
+        g = Recap(() => { Game.Veteran(49); GameManager.CurrentLevel = 49; GameManager.FirstTime[GameManager.GameFinished] = true; });
         g.Do("wait 1");
         Assert.Equal(49, GameManager.ProgressLevel);
         Assert.Equal(1, GameManager.NumberBomb1);
@@ -201,10 +202,7 @@ public class RuleTests
     [Fact]
     public void RecapMenu_TheTenthLevelOpensAnIsland()
     {
-        Game g = new Game(() => { Game.Veteran(9); GameManager.CurrentLevel = 9; });
-        Game.Find<LevelManager>().LoadLevel("Map 1");
-        g.Do("wait 3");
-        Game.Board.Recap.gameObject.SetActive(true);
+        Game g = Recap(() => { Game.Veteran(9); GameManager.CurrentLevel = 9; });
         g.Do("wait 1", "tap Skip");
         Assert.True(GameManager.FirstTime[GameManager.NewIsland]);
         g.Do("tap NextLevel", "wait 4");

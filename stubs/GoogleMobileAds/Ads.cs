@@ -24,13 +24,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type;
-        public double Amount;
-    }
-
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message;
     }
 
     public class Ad
@@ -39,7 +32,6 @@ namespace GoogleMobileAds.Api
         bool m_Loaded;
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 
         protected Ad(string kind)
@@ -53,8 +45,6 @@ namespace GoogleMobileAds.Api
             Engine.Log("[ads] " + m_Kind + " " + adUnitId + (m_Loaded ? " loaded" : " failed to load: no network"));
             if (m_Loaded && OnAdLoaded != null)
                 OnAdLoaded(this, EventArgs.Empty);
-            else if (!m_Loaded && OnAdFailedToLoad != null)
-                OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "no network" });
         }
 
         public bool IsLoaded()
@@ -126,7 +116,7 @@ namespace GoogleMobileAds.Api
         protected override void Shown()
         {
             if (OnAdRewarded != null)
-                OnAdRewarded(this, new Reward { Type = "coins", Amount = 1 });
+                OnAdRewarded(this, new Reward());
         }
     }
 

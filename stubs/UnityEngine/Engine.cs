@@ -131,7 +131,6 @@ namespace UnityEngine
                 {
                     s_Loads.Remove(op);
                     LoadScene(op.m_Scene);
-                    op.progress = 1.0f;
                     op.isDone = true;
                 }
             }
@@ -162,12 +161,6 @@ namespace UnityEngine
                 foreach (Object o in queue)
                     DestroyNow(o);
             }
-        }
-
-        public static void Run(float seconds)
-        {
-            for (int i = 0; i < Mathf.RoundToInt(seconds * 60); i++)
-                Frame();
         }
 
         public static void Quit()

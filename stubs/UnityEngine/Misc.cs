@@ -281,24 +281,16 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        public int width { get; private set; }
-        public int height { get; private set; }
-
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite s = new Sprite();
-            s.texture = texture;
             s.name = texture.name;
             return s;
         }
@@ -331,7 +323,6 @@ namespace UnityEngine
         internal string m_Scene;
         public bool allowSceneActivation { get; set; } = true;
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; } = 0.9f;
     }
 }
 
