@@ -29,7 +29,7 @@ public class AdsManager : MonoBehaviour {
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
 
-		Banner = new BannerView(BannerId, AdSize.SmartBanner, AdPosition.Bottom);
+		Banner = new BannerView(BannerId, AdSize.SmartBanner, AdPosition.Top);
 		Banner.OnAdLoaded += HandleBannerLoaded;
 		Banner.LoadAd(new AdRequest.Builder().Build());
 

@@ -123,6 +123,10 @@ public class PowerUnit : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     protected virtual void Reinit()
     {
+        // A drag that ends with neither an explosion nor a failure (the switcher dropped back on
+        // its own ball) still stops its looping sound.
+        if (PwrManager.AudioSrc.loop)
+            PwrManager.StopDrag();
         if (m_DraggingIcon)
             Destroy(m_DraggingIcon);
         m_DraggingIcon = null;
