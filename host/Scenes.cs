@@ -200,7 +200,7 @@ public static class Scenes
 
     static void BuildWorldMap()
     {
-        SoundManager sm = Kit.Sound("Map Theme", "Map Theme", "Island Opened", "Map Theme 3", "Map Theme 4");
+        SoundManager sm = Kit.Sound("Map Theme", "Map Theme", "Map Theme 2", "Map Theme 3", "Map Theme 4");
         LevelManager lm = Kit.Levels();
         Kit.Camera();
         Transform ui = Kit.Canvas("MapCanvas").transform;

@@ -261,7 +261,9 @@ public class JobTests
         Assert.Contains("[drag] Bomb 0 left", g.Screen());
 
         string a = balls[10].BouleChar, b = balls[12].BouleChar;
-        g.Do("drop Switch 10", "wait 1", "drop Switcher 12", "wait 1");
+        g.Do("drop Switch 10", "wait 1", "drop Switcher 10", "wait 1");
+        Assert.DoesNotContain("Power_Drag", g.Screen());
+        g.Do("drop Switcher 12", "wait 1");
         Assert.Equal(b + a, balls[10].BouleChar + balls[12].BouleChar);
         g.Do("drop Alter 20", "wait 1", "tap Key 1", "wait 1");
         Assert.Equal("ع", balls[20].BouleChar);
@@ -331,10 +333,10 @@ public class JobTests
     [Fact]
     public void SoundAndMusic_FollowTheLevelAndFadeOnLeaving()
     {
-        Game g = new Game(() => Game.Veteran(15));
-        g.OpenLevel(15);
+        Game g = new Game(() => Game.Veteran(25));
+        g.OpenLevel(25);
         SoundManager sm = Game.Find<SoundManager>();
-        Assert.Equal("Level Theme 10", sm.MusicAudio.clip.name);
+        Assert.Equal("Level Theme 20", sm.MusicAudio.clip.name);
         Assert.True(sm.MusicAudio.isPlaying);
         SoundManager.SPlayAudioClip("Correct Answer", 10);
         g.Do("wait 0.05");
@@ -342,6 +344,8 @@ public class JobTests
         Game.Find<LevelManager>().LoadLevel("World Map");
         g.Do("wait 0.5");
         Assert.True(sm.MusicAudio.volume < 0.8f);
+        g.Do("wait 3");
+        Assert.Equal("Map Theme 2", Game.Find<SoundManager>().MusicAudio.clip.name);
     }
 
     [Fact]
