@@ -242,7 +242,7 @@ public class Player
     void ShowBoard(BouleManager bm)
     {
         Case[] cases = UnityEngine.Object.FindObjectsOfType<Case>().OrderBy(c => c.CaseId).ToArray();
-        Out.WriteLine("board, as on screen (cell letter; * frozen, + chosen, #2 rock and ~3 ice with their hits left, .. hole, xx cut off):");
+        Out.WriteLine("board, as on screen (cell letter; + chosen, ~3 frozen in ice and #2 rock with their hits left, .. hole, xx cut off):");
         for (int row = 0; row * 7 < cases.Length; row++)
         {
             List<string> cells = new List<string>();
@@ -251,7 +251,7 @@ public class Player
                 int id = row * 7 + col;
                 Case c = cases[id];
                 Boule b = bm.AllBoules[id];
-                string what = b != null ? (b.IsBouleGlaced ? "*" : b.transform.localScale.x > 1.1f ? "+" : " ") + b.BouleChar
+                string what = b != null ? (b.IsBouleGlaced ? "~" + c.NbHit : b.transform.localScale.x > 1.1f ? "+" : " ") + b.BouleChar
                     : c.IsNull ? ".." : !c.IsReady ? (c.IsGlaced ? "~" : "#") + c.NbHit : c.IsSentenced ? "xx" : "  ";
                 cells.Add(id.ToString().PadLeft(2) + what);
             }

@@ -9,6 +9,8 @@ static class Program
     {
         Engine.Echo = true;
         Scenes.Register();
+        if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DEVICE_OFFLINE")))
+            Application.internetReachability = NetworkReachability.NotReachable;
         Player player = new Player(Console.Out);
         player.Start();
         string line;
