@@ -81,11 +81,14 @@ public class Player
             case "pause":
                 Engine.Pause(true);
                 break;
+            case "resume":
+                Engine.Pause(false);
+                break;
             case "quit":
                 Engine.Quit();
                 break;
             default:
-                Out.WriteLine("commands: show, wait SECONDS, tap NAME, swipe CELL CELL..., drop POWERUP CELL, offline, online, pause, quit");
+                Out.WriteLine("commands: show, wait SECONDS, tap NAME, swipe CELL CELL..., drop POWERUP CELL, offline, online, pause, resume, quit");
                 break;
         }
         return !Engine.QuitRequested;
