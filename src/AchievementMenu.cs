@@ -26,9 +26,10 @@ public class AchievementMenu : SpringComponent {
                 ValidationImages[i].SetActive(false);
                 FBButtons[i].interactable = false;
             }
-            else if(AchievementManager.FBAchievements[i])
+            else
             {
-                FBButtons[i].interactable = false;
+                ValidationImages[i].SetActive(true);
+                FBButtons[i].interactable = !AchievementManager.FBAchievements[i];
             }
         }
     }

@@ -113,8 +113,8 @@ public class GameManager : MonoBehaviour {
 			int tmpInt = 1;
 			for (int i = 0; i < FirstTime.Length; i ++) {
 				tmpInt = 1 << i;
-				if ((BoolSave & tmpInt) != 0) {
-					FirstTime[i] = true;
+				if (PlayerPrefs.HasKey("BoolSave")) {
+					FirstTime[i] = (BoolSave & tmpInt) != 0;
 				}
 			}
 			
@@ -184,10 +184,15 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Schedules the same reminders as on quit, here when the app is paused.
+    /// Schedules the same reminders as on quit, here when the app is paused, and clears them as
+    /// the start does when it comes back.
     /// </summary>
-    void OnApplicationPause() {
-        if (ProgressLevel < 49)
+    void OnApplicationPause(bool pauseStatus) {
+        if (!pauseStatus)
+        {
+            LocalNotification.CancelNotification(AlarmID);
+        }
+        else if (ProgressLevel < 49)
         {
             string text = ".لا يزال امامك الكثير من المستويات لحلها";
             LocalNotification.SendNotification(AlarmID, 1 * 24 * 60 * 60, "كلمات متكسرة", text, new Color32(0xff, 0x44, 0x44, 255));

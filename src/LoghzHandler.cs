@@ -268,7 +268,7 @@ public class LoghzHandler : MonoBehaviour {
 				}
 			}
 		}
-		else if ((NoEnoughPopUp != null) && NoEnoughPopUp.activeSelf)
+		else if ((NoEnoughPopUp != null) && NoEnoughPopUp.activeSelf && Confirm)
 		{
 			PopUp popUp = NoEnoughPopUp.GetComponent<PopUp>();
 			popUp.SetShowing();

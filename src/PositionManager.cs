@@ -340,6 +340,7 @@ public class PositionManager : MonoBehaviour {
 		if (cases [Idx].IsGlaced)
 		{
 			cases [Idx].IsGlaced = false;
+			GlacedCases.Remove (cases [Idx]);
 			// Assumes a ball sits on every iced cell.
 			Manager.AllBoules[Idx].IsBouleGlaced = false;
 			Manager.SetHarfDeglaced (Manager.AllBoules[Idx].BouleChar);

@@ -28,6 +28,7 @@ public class JobTests
         GameManager.NumberBomb5 = 4;
         GameManager.FirstTime[GameManager.FirstRock] = true;
         GameManager.FirstTime[GameManager.GameFinished] = true;
+        GameManager.FirstTime[GameManager.MusicOn] = false;
         AchievementManager.ShowAchievement(5);
         GameManager.SaveGame = true;
         g.Do("wait 0.1");
@@ -38,21 +39,23 @@ public class JobTests
         Assert.Equal(4, GameManager.NumberBomb5);
         Assert.True(GameManager.FirstTime[GameManager.FirstRock]);
         Assert.True(GameManager.FirstTime[GameManager.GameFinished]);
-        Assert.False(GameManager.FirstTime[GameManager.FirstGlace]);
+        Assert.False(GameManager.FirstTime[GameManager.FirstGlace] || GameManager.FirstTime[GameManager.MusicOn]);
         Assert.True(AchievementManager.Achievements[5]);
         Assert.False(AchievementManager.Achievements[4]);
     }
 
     [Fact]
-    public void Reminders_ScheduledOnPauseAndQuit_CancelledAtTheNextStart()
+    public void Reminders_ScheduledOnPauseAndQuit_CancelledOnResumeAndAtTheNextStart()
     {
         LocalNotification.Pending.Clear();
         Game g = new Game();
         g.Do("pause");
         Assert.Equal(new long[] { 86400, 259200, 604800 }, LocalNotification.Pending.Select(p => p.Delay));
-        new Game(save: g.Save);
+        Game again = new Game(save: g.Save);
         Assert.Empty(LocalNotification.Pending);
-        Assert.False(new Game(save: g.Save).Do("quit").Player.Do("show"));
+        again.Do("pause", "resume");
+        Assert.Empty(LocalNotification.Pending);
+        Assert.False(again.Do("quit").Player.Do("show"));
         Assert.Equal(3, LocalNotification.Pending.Count);
     }
 
@@ -138,6 +141,7 @@ public class JobTests
     public void Achievements_NoticeIsKeptListedAndShared()
     {
         Game g = new Game();
+        g.Do("tap Menu", "wait 1", "tap Achievements", "wait 2", "tap CloseAchievements", "wait 2", "tap CloseMenu", "wait 1");
         AchievementManager.ShowAchievement(3);
         g.Do("wait 0.5");
         Assert.Equal("Bomb unlocked", Game.Text("AchievementText"));
@@ -233,6 +237,9 @@ public class JobTests
         GameManager.tmpGoldScore = 100;
         g.Do("tap Hint", "wait 1", "tap Yes", "wait 1");
         Assert.Contains("Text: Not enough gold. Watch a video for 1000 gold?", g.Screen());
+        Game.Named("NotEnoughPopUp").GetComponent<PopUp>().Confirm(false);
+        g.Do("wait 1");
+        Assert.Equal(100, GameManager.tmpGoldScore);
         g.Do("tap Yes", "wait 1");
         Assert.Equal(1100, GameManager.tmpGoldScore);
         g.Do("tap Hint", "wait 1", "tap Yes", "wait 1");

@@ -270,7 +270,7 @@ public class RuleTests
             Game.Board.PosManager.DestroyNearObstacle(side, 1);
             g.Do("wait 0.1");
         }
-        Assert.False(frozen.IsBouleGlaced || ice.IsGlaced);
+        Assert.False(frozen.IsBouleGlaced || ice.IsGlaced || Game.Board.PosManager.IsAnyGlaced());
         Assert.True(ice.IsReady);
     }
 
