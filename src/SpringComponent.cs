@@ -109,10 +109,11 @@ public class SpringComponent : MonoBehaviour
 		else if (SpringPhase == 1)
 		{
 			Timer += speedRegress * speed * 0.6f * Time.deltaTime;
-			// Squaring each frame makes speedRegress fall toward 0 quickly, so each bounce slows;
-			// it is reset to 0.99999 when each phase ends.
-			speedRegress *= speedRegress;
-			if (Timer < OffsetY * 0.12f)
+			// Squaring every 60th of a second, at any frame rate, makes speedRegress fall toward 0
+			// quickly, so each bounce slows; a bounce whose speed is spent ends where it would have,
+			// and speedRegress is reset to 0.99999 when each phase ends.
+			speedRegress = Mathf.Pow(speedRegress, Mathf.Pow(2, 60 * Time.deltaTime));
+			if (Timer < OffsetY * 0.12f && speedRegress > 0.01f)
 			{
 				Vector3 pos = StartPos;
 				pos.y -= OffsetY * 0.05f;
@@ -132,8 +133,8 @@ public class SpringComponent : MonoBehaviour
 		else if (SpringPhase == 2)
 		{
 			Timer += speedRegress * speed * 0.4f * Time.deltaTime;
-			speedRegress *= speedRegress;
-			if (Timer < OffsetY * 0.07f)
+			speedRegress = Mathf.Pow(speedRegress, Mathf.Pow(2, 60 * Time.deltaTime));
+			if (Timer < OffsetY * 0.07f && speedRegress > 0.01f)
 			{
 				Vector3 pos = StartPos;
 				pos.y += OffsetY * 0.07f;
