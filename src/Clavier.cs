@@ -48,6 +48,7 @@ public class Clavier : MonoBehaviour
         BG_Rec.anchorMax = anch;
 
         develop = true;
+        Retract = false;
     }
 
     // Update is called once per frame

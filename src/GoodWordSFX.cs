@@ -97,13 +97,11 @@ public class GoodWordSFX : MonoBehaviour {
 				Images[i].transform.position = Vector3.MoveTowards(Images[i].transform.position, LinePos, MoveSpeed * Time.deltaTime);
 				Images[i].transform.localScale = InitialScale * ScaleFact;
 
-			}
-
-			// LinePos here belongs to the last letter, and phase 1 stays on while the first letter
-			// is still within one step of it.
-			if ((Images[0].transform.position - LinePos).magnitude < (MoveSpeed * Time.deltaTime))
-			{
-				ShowSFX1 = true;
+				// Phase 1 stays on while any letter has not reached its place in the row.
+				if ((Images[i].transform.position - LinePos).magnitude > 0)
+				{
+					ShowSFX1 = true;
+				}
 			}
 
 			if (!ShowSFX1)

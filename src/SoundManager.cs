@@ -345,6 +345,7 @@ public class SoundManager : MonoBehaviour
             {
                 // Pending requests are discarded so nothing queued starts when sound comes back.
                 CurrentAudioIds[i] = -1;
+                AudioWait[i] = 0;
                 if(val)
                     SoundAudios[i].Pause();
                 else
