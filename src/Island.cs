@@ -76,7 +76,7 @@ public class Island : MonoBehaviour, IPointerClickHandler {
 					PopUp PU = PopUpFaceBookEnd.GetComponent<PopUp>();
 					PU.SetShowing();
 					PlayAnimDeblock = false;
-					GameManager.FirstTime[0] = false;
+					GameManager.FirstTime[GameManager.NewIsland] = false;
 					GameManager.SaveGame = true;
 			}
 			else if (NbPos > 0 && CurPos < NbPos - 2) {

@@ -30,15 +30,15 @@ public class PopUpManager : MonoBehaviour
         // The else-if chain walks the flags in order, so a later tutorial can only show after
         // every earlier flag is set; if the progress threshold for the current flag is not yet
         // met, nothing shows this visit.
-        if(!GameManager.FirstTime[1])
+        if(!GameManager.FirstTime[GameManager.FirstTuto])
         {
             CheckFirstTuto = true;
             // The flag is set here, before the pop-up appears, so leaving the scene early still
             // counts the tutorial as seen.
-            GameManager.FirstTime[1] = true;
+            GameManager.FirstTime[GameManager.FirstTuto] = true;
             tutoId = 0;
         }
-        else if(!GameManager.FirstTime[2])
+        else if(!GameManager.FirstTime[GameManager.FirstBomb1])
         {
             // Thresholds climb 1, 2, 4, 6, 10, 20 and map to tutoId 1 to 6, which index MyTitles
             // and MyTextAreas; both arrays need at least 7 entries.
@@ -49,11 +49,11 @@ public class PopUpManager : MonoBehaviour
                     AchievementManager.ShowAchievement(3);
                 }
                 CheckFirstTuto = true;
-                GameManager.FirstTime[2] = true;
+                GameManager.FirstTime[GameManager.FirstBomb1] = true;
                 tutoId = 1;
             }
         }
-        else if(!GameManager.FirstTime[3])
+        else if(!GameManager.FirstTime[GameManager.FirstBomb5])
         {
             if(GameManager.ProgressLevel >= 2)
             {
@@ -62,11 +62,11 @@ public class PopUpManager : MonoBehaviour
                     AchievementManager.ShowAchievement(4);
                 }
                 CheckFirstTuto = true;
-                GameManager.FirstTime[3] = true;
+                GameManager.FirstTime[GameManager.FirstBomb5] = true;
                 tutoId = 2;
             }
         }
-        else if(!GameManager.FirstTime[4])
+        else if(!GameManager.FirstTime[GameManager.FirstSwitch])
         {
             if(GameManager.ProgressLevel >= 4)
             {
@@ -75,11 +75,11 @@ public class PopUpManager : MonoBehaviour
                     AchievementManager.ShowAchievement(5);
                 }
                 CheckFirstTuto = true;
-                GameManager.FirstTime[4] = true;
+                GameManager.FirstTime[GameManager.FirstSwitch] = true;
                 tutoId = 3;
             }
         }
-        else if(!GameManager.FirstTime[5])
+        else if(!GameManager.FirstTime[GameManager.FirstAlter])
         {
             if(GameManager.ProgressLevel >= 6)
             {
@@ -88,25 +88,25 @@ public class PopUpManager : MonoBehaviour
                     AchievementManager.ShowAchievement(6);
                 }
                 CheckFirstTuto = true;
-                GameManager.FirstTime[5] = true;
+                GameManager.FirstTime[GameManager.FirstAlter] = true;
                 tutoId = 4;
             }
         }
-        else if(!GameManager.FirstTime[6])
+        else if(!GameManager.FirstTime[GameManager.FirstRock])
         {
             if(GameManager.ProgressLevel >= 10)
             {
                 CheckFirstTuto = true;
-                GameManager.FirstTime[6] = true;
+                GameManager.FirstTime[GameManager.FirstRock] = true;
                 tutoId = 5;
             }
         }
-        else if(!GameManager.FirstTime[7])
+        else if(!GameManager.FirstTime[GameManager.FirstGlace])
         {
             if(GameManager.ProgressLevel >= 20)
             {
                 CheckFirstTuto = true;
-                GameManager.FirstTime[7] = true;
+                GameManager.FirstTime[GameManager.FirstGlace] = true;
                 tutoId = 6;
             }
         }

@@ -91,8 +91,8 @@ public class PowerUpManager : MonoBehaviour
 
     public void PlayDrag()
     {
-        // FirstTime[10] acts as the sound toggle for every power-up sound in this class.
-        if (GameManager.FirstTime[10])
+        // SoundOn acts as the sound toggle for every power-up sound in this class.
+        if (GameManager.FirstTime[GameManager.SoundOn])
         {
             AudioSrc.loop = true;
             AudioSrc.clip = ClipDrag;
@@ -108,7 +108,7 @@ public class PowerUpManager : MonoBehaviour
 
     public void PlayRetract()
     {
-        if (GameManager.FirstTime[10])
+        if (GameManager.FirstTime[GameManager.SoundOn])
         {
             AudioSrc.loop = false;
             AudioSrc.PlayOneShot(ClipRetract);
@@ -117,7 +117,7 @@ public class PowerUpManager : MonoBehaviour
 
     public void PlayExplose(AudioClip _ExpAudioClip)
     {
-        if (GameManager.FirstTime[10])
+        if (GameManager.FirstTime[GameManager.SoundOn])
         {
             AudioSrc.loop = false;
             AudioSrc.PlayOneShot(_ExpAudioClip);

@@ -154,7 +154,7 @@ public class RecapMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Awards apply only when this is the furthest level and FirstTime[8] is unset. LevelNbr is the
+	/// Awards apply only when this is the furthest level and GameFinished is unset. LevelNbr is the
 	/// level's last digit: even digits from 2 give a Bomb5, and any level from 1 up gives two
 	/// Bomb1.
 	/// </summary>
@@ -165,7 +165,7 @@ public class RecapMenu : MonoBehaviour
 		NbSwitcher = 0;
 		NbAlter = 0;
 
-		if (!GameManager.FirstTime[8] && GameManager.CurrentLevel == GameManager.ProgressLevel)
+		if (!GameManager.FirstTime[GameManager.GameFinished] && GameManager.CurrentLevel == GameManager.ProgressLevel)
 		{
 			int LevelNbr = GameManager.CurrentLevel % 10;
 
@@ -292,16 +292,16 @@ public class RecapMenu : MonoBehaviour
 		m_UpdateBonus = false;
 		if (GameManager.CurrentLevel >= GameManager.ProgressLevel)
 		{
-			bool LocalFirstTime = GameManager.FirstTime[8];
+			bool LocalFirstTime = GameManager.FirstTime[GameManager.GameFinished];
             LastLevel = GameManager.ProgressLevel;
 			GameManager.SetProgressLevel(GameManager.ProgressLevel + 1);
 			GameManager.CurrentLevel = GameManager.ProgressLevel;
 
-			// Sets FirstTime[0] when SetProgressLevel changed FirstTime[8], or when the new
+			// Sets NewIsland when SetProgressLevel changed GameFinished, or when the new
 			// progress level is a multiple of 10, such as 9 to 10.
-			if(LocalFirstTime != GameManager.FirstTime[8] || (LastLevel < GameManager.ProgressLevel && GameManager.ProgressLevel % 10 == 0))
+			if(LocalFirstTime != GameManager.FirstTime[GameManager.GameFinished] || (LastLevel < GameManager.ProgressLevel && GameManager.ProgressLevel % 10 == 0))
 			{
-				GameManager.FirstTime[0] = true;
+				GameManager.FirstTime[GameManager.NewIsland] = true;
 			}
 		}
         else

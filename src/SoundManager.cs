@@ -95,17 +95,16 @@ public class SoundManager : MonoBehaviour
 		{
 			m_AudioClipNames[i] = m_AudioClips[i].name;
 		}
-		// FirstTime[9] holds the music setting and FirstTime[10] the sound setting; false means
-		// off.
-		if(!GameManager.FirstTime[9])
+		// MusicOn holds the music setting and SoundOn the sound setting; false means off.
+		if(!GameManager.FirstTime[GameManager.MusicOn])
 			DisableSound(1, true);
-		if(!GameManager.FirstTime[10])
+		if(!GameManager.FirstTime[GameManager.SoundOn])
 			DisableSound(2, true);
 		
 		if(MusicOff)
-			MusicOff.enabled = !GameManager.FirstTime[9];
+			MusicOff.enabled = !GameManager.FirstTime[GameManager.MusicOn];
 		if(SoundOff)
-			SoundOff.enabled = !GameManager.FirstTime[10];
+			SoundOff.enabled = !GameManager.FirstTime[GameManager.SoundOn];
 
         MaxMusicVolume = MusicAudio.volume;
         // Music only starts if at least four clips are assigned. Levels below 10 or at 50 and
@@ -362,10 +361,10 @@ public class SoundManager : MonoBehaviour
 
     public void ToggleMusic()
     {
-        GameManager.FirstTime[9] = !GameManager.FirstTime[9];
-        DisableSound(1, !GameManager.FirstTime[9]);
+        GameManager.FirstTime[GameManager.MusicOn] = !GameManager.FirstTime[GameManager.MusicOn];
+        DisableSound(1, !GameManager.FirstTime[GameManager.MusicOn]);
         if(MusicOff)
-            MusicOff.enabled = !GameManager.FirstTime[9];
+            MusicOff.enabled = !GameManager.FirstTime[GameManager.MusicOn];
     }
     public static void S_ToggleSound()
     {
@@ -374,10 +373,10 @@ public class SoundManager : MonoBehaviour
 
     public void ToggleSound()
     {
-        GameManager.FirstTime[10] = !GameManager.FirstTime[10];
-        DisableSound(2, !GameManager.FirstTime[10]);
+        GameManager.FirstTime[GameManager.SoundOn] = !GameManager.FirstTime[GameManager.SoundOn];
+        DisableSound(2, !GameManager.FirstTime[GameManager.SoundOn]);
         if(SoundOff)
-            SoundOff.enabled = !GameManager.FirstTime[10];
+            SoundOff.enabled = !GameManager.FirstTime[GameManager.SoundOn];
     }
 
     /// <summary>

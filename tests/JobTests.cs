@@ -100,7 +100,7 @@ public class JobTests
         Game g = new Game();
         SoundManager sm = Game.Find<SoundManager>();
         g.Do("tap Menu", "wait 1", "tap Options", "wait 2", "tap Music", "tap Sound", "tap Invite", "wait 0.1");
-        Assert.False(GameManager.FirstTime[9] || GameManager.FirstTime[10]);
+        Assert.False(GameManager.FirstTime[GameManager.MusicOn] || GameManager.FirstTime[GameManager.SoundOn]);
         Assert.False(sm.MusicAudio.isPlaying);
         Assert.Contains("[button] Music \"Music\" +MusicOff", g.Screen());
         Assert.Contains("[button] Sound \"Sound\" +SoundOff", g.Screen());
@@ -115,7 +115,7 @@ public class JobTests
         Assert.Contains("Title: No internet", g.Screen());
 
         g.Do("online", "tap OK", "wait 1", "tap Music", "tap Sound", "tap Connect");
-        Assert.True(sm.MusicAudio.isPlaying && GameManager.FirstTime[10]);
+        Assert.True(sm.MusicAudio.isPlaying && GameManager.FirstTime[GameManager.SoundOn]);
         Assert.False(FB.IsLoggedIn);
         g.Do("tap Exit");
         Assert.True(Engine.QuitRequested);
