@@ -75,7 +75,7 @@ public class BouleManager : MonoBehaviour
 
 	Boule CreateBoule(int id, string harf, bool fromAbove)
 	{
-		GameObject go = Instantiate(BoulePrefab, PosManager.GetAvailablePos(id, fromAbove), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(BoulePrefab, PosManager.GetAvailablePos(id, fromAbove), Quaternion.identity);
 		go.transform.SetParent(transform);
 		Boule b = go.GetComponent<Boule>();
 		b.Manager = this;

@@ -51,11 +51,11 @@ public class Case : MonoBehaviour {
 				GameObject tmpObject = null;
 				if (!IsGlaced) {
 					tmpObject = Instantiate (ObstaclePrefab
-			                         , transform.position, Quaternion.identity) as GameObject;
+			                         , transform.position, Quaternion.identity);
 				}
 				else {
 					tmpObject = Instantiate (GlacePrefab
-					                                 , transform.position, Quaternion.identity) as GameObject;
+					                                 , transform.position, Quaternion.identity);
 				}
 				Vector3 pos = transform.position;
 				// Moves the obstacle 1.5 units toward the camera so it draws in front of the

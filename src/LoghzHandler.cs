@@ -74,7 +74,7 @@ public class LoghzHandler : MonoBehaviour {
 		LgTexts = new Text[nb];
 		// Centres a strip one TextUnitAnchor wide per letter, e.g. 5 letters at 0.04 span 0.4 to
 		// 0.6.
-		float LeftAnchor = (1.0f - (TextUnitAnchor * (float)nb)) * 0.5f;
+		float LeftAnchor = (1.0f - (TextUnitAnchor * nb)) * 0.5f;
 		float RightAnchor = 1.0f - LeftAnchor;
 
 		RectTransform rcont = (RectTransform)EmptyTextContainer.transform;
@@ -87,12 +87,12 @@ public class LoghzHandler : MonoBehaviour {
 
 		int tmpInd = 1;
 		int DeVise = 0;
-		float DeviseWidth = 1.0f / (float)nb;
+		float DeviseWidth = 1.0f / nb;
 		char[] BouleChars = new char[nb];
 		
 		for (int i = 0; i < nb; i++)
 		{
-			GameObject TextGO = (GameObject)Instantiate (TextLoghz
+			GameObject TextGO = Instantiate (TextLoghz
 		                                  , transform.position, Quaternion.identity);
 			TextGO.transform.SetParent (EmptyTextContainer.transform, false);
 			LgTexts[i] = TextGO.GetComponentInChildren<Text> ();
@@ -144,7 +144,7 @@ public class LoghzHandler : MonoBehaviour {
 		if (HintPopUp == null)
 		{
 			HintPopUp = Instantiate (HintPopUpPrefab
-			                       , transform.position, Quaternion.identity) as GameObject;
+			                       , transform.position, Quaternion.identity);
 
 			HintPopUp.transform.SetParent(transform.parent, false);
 		}
@@ -168,7 +168,7 @@ public class LoghzHandler : MonoBehaviour {
 		if (NoEnoughPopUp == null)
 		{
 			NoEnoughPopUp = Instantiate (NoEnoughPopUpPrefab
-			                             , transform.position, Quaternion.identity) as GameObject;
+			                             , transform.position, Quaternion.identity);
 			
 			NoEnoughPopUp.transform.SetParent(transform.parent, false);
 		}
@@ -190,7 +190,7 @@ public class LoghzHandler : MonoBehaviour {
 		if (NoInternet == null)
 		{
 			NoInternet = Instantiate (NoInternetPrefab
-			                             , transform.position, Quaternion.identity) as GameObject;
+			                             , transform.position, Quaternion.identity);
 			
 			NoInternet.transform.SetParent(transform.parent, false);
 		}
@@ -211,7 +211,7 @@ public class LoghzHandler : MonoBehaviour {
 		if (SomeProblem == null)
 		{
 			SomeProblem = Instantiate (SomeProblemPrefab
-			                          , transform.position, Quaternion.identity) as GameObject;
+			                          , transform.position, Quaternion.identity);
 			
 			SomeProblem.transform.SetParent(transform.parent, false);
 

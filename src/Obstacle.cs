@@ -152,7 +152,7 @@ public class Obstacle : MonoBehaviour
                 {
                     if (C.name.Equals("MasterCanvas"))
                     {
-                        ExploseGO = Instantiate(ExplosePrefab, transform.position, Quaternion.identity) as GameObject;
+                        ExploseGO = Instantiate(ExplosePrefab, transform.position, Quaternion.identity);
 
                         ExploseGO.transform.SetParent(C.transform, false);
                         ExploseGO.transform.SetAsLastSibling();

@@ -139,7 +139,7 @@ public class OptionMenu : SpringComponent {
         if(PopUpNoInternet == null)
         {
             
-            PopUpNoInternet =Instantiate(NoInternetPrefab, transform.position,Quaternion.identity) as GameObject;
+            PopUpNoInternet =Instantiate(NoInternetPrefab, transform.position,Quaternion.identity);
             PopUpNoInternet.transform.SetParent(transform, false);
 
 

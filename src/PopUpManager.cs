@@ -146,7 +146,7 @@ public class PopUpManager : MonoBehaviour
     {
         if(PopUpHelp_Instance == null)
         {
-            PopUpHelp_Instance = Instantiate(Tuto_Prefab, transform.position, Quaternion.identity) as GameObject;
+            PopUpHelp_Instance = Instantiate(Tuto_Prefab, transform.position, Quaternion.identity);
             PopUpHelp_Instance.transform.SetParent(transform, false);
         }
 

@@ -30,7 +30,7 @@ public class SelectionDrawer : MonoBehaviour
 		Angle.y = 0.0f;
 		rotation.eulerAngles = Angle;
 
-		GameObject go = (GameObject)Instantiate(Line, Pos, rotation);
+		GameObject go = Instantiate(Line, Pos, rotation);
 		CreatedLines.Add(go);
 	}
 	public void removeLastLine()

@@ -142,7 +142,7 @@ public class Shop : SpringComponent
 		{
 			if (PopUpLocked == null)
 			{
-				PopUpLocked = Instantiate(PopUpLockedPrefab, transform.position, Quaternion.identity) as GameObject;
+				PopUpLocked = Instantiate(PopUpLockedPrefab, transform.position, Quaternion.identity);
                 PopUpLocked.transform.SetParent (transform, false);
 			}
 
@@ -160,7 +160,7 @@ public class Shop : SpringComponent
 		{
 			if (PopUpConfirmation == null)
 			{
-				PopUpConfirmation = Instantiate(PopUpConfirmationPerfab, transform.position, Quaternion.identity) as GameObject;
+				PopUpConfirmation = Instantiate(PopUpConfirmationPerfab, transform.position, Quaternion.identity);
                 PopUpConfirmation.transform.SetParent(transform, false);
             }
 
@@ -180,7 +180,7 @@ public class Shop : SpringComponent
 		{
 			if (PopUpNotEnough == null)
 			{
-				PopUpNotEnough = Instantiate(PopUpNotEnoughPerfab, transform.position, Quaternion.identity) as GameObject;
+				PopUpNotEnough = Instantiate(PopUpNotEnoughPerfab, transform.position, Quaternion.identity);
                 PopUpNotEnough.transform.SetParent(transform, false);
             }
 
@@ -341,7 +341,7 @@ public class Shop : SpringComponent
     {
         if (PopUpShowAds == null)
         {
-            PopUpShowAds = Instantiate(PopUpShowAdsPerfab, transform.position, Quaternion.identity) as GameObject;
+            PopUpShowAds = Instantiate(PopUpShowAdsPerfab, transform.position, Quaternion.identity);
             PopUpShowAds.transform.SetParent(transform, false);
         }
 
@@ -361,7 +361,7 @@ public class Shop : SpringComponent
     {
         if (NoInternet == null)
         {
-            NoInternet = Instantiate(NoInternetPrefab, transform.position, Quaternion.identity) as GameObject;
+            NoInternet = Instantiate(NoInternetPrefab, transform.position, Quaternion.identity);
             NoInternet.transform.SetParent(transform, false);
         }
 
@@ -380,7 +380,7 @@ public class Shop : SpringComponent
     {
         if (SomeProblem == null)
         {
-            SomeProblem = Instantiate(SomeProblemPrefab, transform.position, Quaternion.identity) as GameObject;
+            SomeProblem = Instantiate(SomeProblemPrefab, transform.position, Quaternion.identity);
             SomeProblem.transform.SetParent(transform, false);
         }
 
