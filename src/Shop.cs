@@ -103,14 +103,14 @@ public class Shop : SpringComponent
         }
 
         ItemId = Id;
-		bool ToDo = false;
+		bool Locked = false;
 
 		if (ItemId == 0)
 		{
 			ItemCost = 100;
 			if (GameManager.ProgressLevel < 1)
 			{
-				ToDo = true;
+				Locked = true;
 			}
 		}
 		else if (ItemId == 1)
@@ -118,7 +118,7 @@ public class Shop : SpringComponent
 			ItemCost = 500;
 			if (GameManager.ProgressLevel < 2)
 			{
-				ToDo = true;
+				Locked = true;
 			}
 		}
 		else if (ItemId == 2)
@@ -126,7 +126,7 @@ public class Shop : SpringComponent
 			ItemCost = 1000;
 			if (GameManager.ProgressLevel < 4)
 			{
-				ToDo = true;
+				Locked = true;
 			}
 		}
 		else if (ItemId == 3)
@@ -134,11 +134,11 @@ public class Shop : SpringComponent
 			ItemCost = 10000;
 			if (GameManager.ProgressLevel < 6)
 			{
-				ToDo = true;
+				Locked = true;
 			}
 		}
 
-        if (ToDo)
+        if (Locked)
 		{
 			if (PopUpLocked == null)
 			{
@@ -199,7 +199,7 @@ public class Shop : SpringComponent
 	}
 
 	/// <summary>
-	/// Dispatches by whichever pop-up is active; SetShowing on an open pop-up appears to close it
+	/// Dispatches by whichever pop-up is active; SetShowing on the open pop-up closes it
 	/// before the purchase is applied.
 	/// </summary>
 	public void OnClickedPopUp(bool Confirm)

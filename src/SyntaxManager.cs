@@ -257,8 +257,8 @@ public class SyntaxManager : MonoBehaviour
 				{
 					// Each Horouf entry is one Arabic letter with no regex metacharacters, so
 					// Matches counts its occurrences.
-					var regex = Regex.Matches(Strings[i], Horouf[j]);
-					tab[j] += regex.Count;
+					var matches = Regex.Matches(Strings[i], Horouf[j]);
+					tab[j] += matches.Count;
 				}
 			}
 			nb += tab[j];

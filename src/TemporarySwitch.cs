@@ -68,8 +68,8 @@ public class TemporarySwitch : PowerUnit
         // on evite le cas ou l'on switch avec soi-meme
         if (_bb != SwitchedBoule)
         {
-            Animator Im = GetComponent<Animator>();
-            Im.Play("Explose");
+            Animator Anim = GetComponent<Animator>();
+            Anim.Play("Explose");
             Image I = GetComponent<Image>();
             I.enabled = false;
 
